@@ -53,7 +53,7 @@ public class GameController : MonoBehaviour {
         Levels[MainMenuScript.levelIndex - 1].SetActive(true);
         for (int i = 0; i < playerMeshes.Length; i++)
         {
-            playerMeshes[i].material = playerMaterials[SoldierSelectionScript.SelectedSoldierIndex];
+            playerMeshes[i].material = playerMaterials[MainMenuScript.soldierIndex];
         }
 
         isObjectiveCompleted = false;

@@ -101,7 +101,7 @@ namespace LootBox
                     }
                     else
                     {
-                        LootBox.GameConfiguration.SetVariableIntegerGameKeyValue(GameConfiguration.gameCashKey, giftValue);
+                        GameConfiguration.SetVariableIntegerGameKeyValue(GameConfiguration.gameCashKey, giftValue);
                     }
 
                     break;

@@ -3,6 +3,8 @@ using System;
 
 namespace LootBox
 {
+    public enum GiftType { DigitalCurrency, GameWeapon, GameGrenade, Health }
+
     [Serializable]
     public class GameCurrency
     {
