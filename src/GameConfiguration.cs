@@ -27,7 +27,7 @@ public class GameConfiguration : MonoBehaviour
     public static string selectedLastPrimaryWeaponKey = "primaryWeapon";
     public static string selectedLastSecondaryWeaponKey = "secondaryWeapon";
 
-    public static string gameCashKey = "Dollars";
+    public static string gameCashKey = "CashEarned";
     public static string selectedSecondaryWeapon = "playerSecondaryWeapon";
 
     public static string gameSoundKey = "sound";

@@ -20,7 +20,7 @@ public class INappManager : MonoBehaviour
     {
         AdsManager.Instance.OnItemPurchased -= OnItemPurchasedSuccess;
         AdsManager.Instance.OnItemPurchased += OnItemPurchasedSuccess;
-        
+        AdsManager.Instance.BuyProduct(key);
     }
     // inapp call back for success or faliure.
     void OnItemPurchasedSuccess(bool result, string _productID)

@@ -56,6 +56,13 @@ public class MainMenuScript : MonoBehaviour {
             PlayerPrefs.SetInt("CashEarned", 300);
             PlayerPrefs.SetInt("GiftGiven", 1);
         }
+
+        // Next on a completed level comes back to the level selection.
+        if (GameController.isNext)
+        {
+            GameController.isNext = false;
+            levelselection.SetActive(true);
+        }
     }
 	void Start ()
     {
@@ -260,8 +267,7 @@ public class MainMenuScript : MonoBehaviour {
 
     public void WatchVideoCash()
     {
-        // Subscribes on every press and never unsubscribes, so repeated presses add duplicate
-        // handlers and this instance stays referenced.
+        // The handler unsubscribes itself, so one video pays once.
         AdsManager.Instance.OnRewardedVideoCallBack += Instance_OnRewardedVideoCallBack;
         AdsManager.Instance.ShowUnityAds_RewardedVideo(RewardType.Cash, 200);
     }
@@ -270,9 +276,8 @@ public class MainMenuScript : MonoBehaviour {
     {
         if(_result == RewardVideoResults.Success && _rewardType == RewardType.Cash)
         {
-            // Sets cash to exactly 300 rather than adding to it; the 200 requested above is not
-            // used here.
-            PlayerPrefs.SetInt("CashEarned", 300);
+            PlayerPrefs.SetInt("CashEarned", PlayerPrefs.GetInt("CashEarned", 0) + _valueOfReward);
         }
+        AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
     }
 }

@@ -130,6 +130,7 @@ namespace LootBox
         public void RegisterThisLootBox(LootBoxController box)
         {
             // A newer box replaces the previous one. Only the last box entered can be rewarded.
+            InitScreen();
             this.btn_OpenBox.gameObject.SetActive(true);
             this.currentLootBox = box;
         }
