@@ -59,7 +59,7 @@ public static class Commands
     }
 
     // A public method of the active object named target (or of its components), or of the active
-    // component of that type name.
+    // component of that type name; a field or property name with no arguments prints its value.
     static void Call(string target, string method, string[] args)
     {
         foreach (GameObject g in Engine.Active())
@@ -67,6 +67,12 @@ public static class Commands
             foreach (object c in g.name == target ? g.components.Prepend<object>(g) : g.components.Where(c => c.GetType().Name == target))
             {
                 MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+                MemberInfo value = c.GetType().GetMember(method).FirstOrDefault(x => x is FieldInfo || x is PropertyInfo);
+                if (m == null && value != null && args.Length == 0)
+                {
+                    Console.WriteLine(value is FieldInfo f ? f.GetValue(c) : ((PropertyInfo)value).GetValue(c));
+                    return;
+                }
                 if (m == null) continue;
                 Engine.Safe(() =>
                 {

@@ -42,7 +42,7 @@ public static class Scenes
             ("Soldierbutton2", () => menu.Soldierbutton(2)), ("Soldierbutton3", () => menu.Soldierbutton(3)), ("SoldierBack", menu.SoldierBack));
         GameObject guns = Panel(menu, "GunSelection", canvas, false, ("GunsBack", menu.GunsBack));
         GameObject levels = Panel(menu, "levelselection", canvas, false, ("LevelsBack", menu.LevelsBack));
-        Set(menu, "levelButtons", Enumerable.Range(1, 3).Select(n => Locked(levels, "Level" + n, () => menu.onLevelButtonClicked(n))).ToArray());
+        Set(menu, "levelButtons", Enumerable.Range(1, 3).Select(n => Locked(levels, "Level" + n, () => menu.onLevelButtonClicked(n), false)).ToArray());
         GameObject store = Panel(menu, "storePanel", canvas, false, ("StoreBack", menu.StoreBack));
         INappManager inApp = store.AddComponent<INappManager>();
         foreach (string product in new[] { "cp_1", "cp_2", "cp_3", "remove_ads", "unlock_all" }) Btn(store, product, () => inApp.PurchaseProduct(product));
@@ -65,7 +65,7 @@ public static class Scenes
             "GunNames", new[] { "Pistol", "SMG", "Rifle", "Shotgun", "Sniper" },
             "zoomValues", new[] { 0.1f, 0.3f, 0.5f, 0.4f, 1f }, "GripValues", new[] { 0.9f, 0.7f, 0.6f, 0.5f, 0.4f },
             "DamageValues", new[] { 0.2f, 0.4f, 0.6f, 0.8f, 1f }, "price", new[] { 0, 500, 1000, 1500, 2000 },
-            "GunButtons", Enumerable.Range(0, 5).Select(i => Locked(guns, "Gun" + i, () => shop.SelectGunFunction(i)).gameObject).ToArray(),
+            "GunButtons", Enumerable.Range(0, 5).Select(i => Locked(guns, "Gun" + i, () => shop.SelectGunFunction(i), true).gameObject).ToArray(),
             "ContinueInputButton", Btn(guns, "ContinueButton", shop.ContinueButton),
             "PurchaseInputButton", Btn(guns, "UnlockGun", shop.UnlockGun).gameObject,
             "levelSelection", levels, "INAppPurchasePanel", inAppPanel,
@@ -201,11 +201,11 @@ public static class Scenes
         return button;
     }
 
-    // A button that starts locked: not interactable, with its lock as child 1.
-    static Button Locked(GameObject parent, string name, UnityAction click)
+    // A button with its lock as child 1.
+    static Button Locked(GameObject parent, string name, UnityAction click, bool interactable)
     {
         Button button = Btn(parent, name, click);
-        button.interactable = false;
+        button.interactable = interactable;
         Obj("Label", button.gameObject);
         Obj("Lock", button.gameObject);
         return button;
@@ -228,7 +228,8 @@ public static class Scenes
         component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
     }
 
-    // Placeholders for empty serialized fields: a hidden object, an object with the component, or blank art.
+    // Placeholders for empty serialized fields: a hidden object titled with its name, an object with the
+    // component, or blank art.
     static void Fill(GameObject root)
     {
         foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>(true))
@@ -239,7 +240,7 @@ public static class Scenes
 
     static object Placeholder(FieldInfo f, GameObject owner)
     {
-        if (f.FieldType == typeof(GameObject)) return Obj(f.Name, owner, false);
+        if (f.FieldType == typeof(GameObject)) return Add<Text>(Obj(f.Name, owner, false), "text", f.Name).gameObject;
         if (f.FieldType == typeof(Transform)) return Obj(f.Name, owner).transform;
         if (typeof(Component).IsAssignableFrom(f.FieldType)) return Obj(f.Name, owner).AddComponent(f.FieldType);
         UnityEngine.Object art = (UnityEngine.Object)Activator.CreateInstance(f.FieldType);
