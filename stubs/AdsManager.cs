@@ -5,7 +5,7 @@ using System;
 using UnityEngine;
 
 public enum RewardType { Cash, LootBox }
-public enum RewardVideoResults { Success, Failed }
+public enum RewardVideoResults { Success }
 
 public class AdsManager : MonoBehaviour
 {
