@@ -358,10 +358,10 @@ namespace UnityEngine
                     if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && !ignored.Contains((a, b)) && !ignored.Contains((b, a))
                         && Vector3.Distance(a.transform.position, b.transform.position) < 1) now.Add((a, b));
                 }
-            foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Touch(pair, "OnTriggerEnter");
-            foreach (var pair in now) Touch(pair, "OnTriggerStay");
             foreach (var pair in touching.Where(p => !now.Contains(p) && p.Item1.gameObject.activeInHierarchy && p.Item2.gameObject.activeInHierarchy).ToList())
                 Touch(pair, "OnTriggerExit");
+            foreach (var pair in now.Where(p => !touching.Contains(p)).ToList()) Touch(pair, "OnTriggerEnter");
+            foreach (var pair in now) Touch(pair, "OnTriggerStay");
             touching = now;
         }
 
