@@ -64,7 +64,7 @@ public class CameraControl : MonoBehaviour
 public class PlayAudioAtPos
 {
     // A one-shot AudioSource made at the position, playing the clip.
-    public static AudioSource PlayClipAt(AudioClip clip, Vector3 position, float volume, float spatialBlend, float pitch, float minDistance, float maxDistance)
+    public static void PlayClipAt(AudioClip clip, Vector3 position, float volume, float spatialBlend, float pitch, float minDistance, float maxDistance)
     {
         GameObject one = new GameObject("OneShotAudio " + clip.name);
         one.transform.position = position;
@@ -72,7 +72,6 @@ public class PlayAudioAtPos
         source.clip = clip;
         source.volume = volume;
         source.Play();
-        return source;
     }
 }
 
