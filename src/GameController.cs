@@ -173,12 +173,14 @@ public class GameController : MonoBehaviour {
 
             case "Restart":
 
-                // Restart this level.
+                // Restart this level, unpaused.
+                Time.timeScale = 1.0f;
                 SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
                 break;
 
             case "Home":
 
+                Time.timeScale = 1.0f;
                 SceneManager.LoadScene("MainMenu");
                 break;
 

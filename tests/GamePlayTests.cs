@@ -116,11 +116,13 @@ public class GamePlayTests : GameTest
         Assert.False(Shown("pausePanel"));
 
         GameController before = GameController.instance;
-        Run("call GameController onButtonClicked Restart", "wait 0.02");
+        Run("click Pause", "click Restart", "wait 0.02");
         Assert.NotSame(before, GameController.instance);
         Assert.Equal("GamePlay", SceneManager.GetActiveScene().name);
-        Run("call GameController onButtonClicked Home", "wait 0.02");
+        Assert.Equal(1, Time.timeScale);
+        Run("click Pause", "click Home", "wait 0.02");
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, Time.timeScale);
         Assert.False(Shown("levelselection"));
         StartLevel(1);
         Run("call GameController onButtonClicked Next", "wait 0.02");
