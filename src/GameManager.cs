@@ -65,6 +65,8 @@ public class GameManager : Singleton<GameManager> {
         else
         {
             isZoomed = !isZoomed;
+            // A zoom-in less than 0.3 s ago must not hide the rifle any more.
+            CancelInvoke("DisableMesh");
             EnableMesh();
             // Zooming out also clears focus, which re-enables OnFocus.
             ResetZoomStats();

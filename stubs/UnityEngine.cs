@@ -171,12 +171,17 @@ namespace UnityEngine
 
         // Runs to the first yield at once; stops when the object is deactivated or destroyed.
         public void StartCoroutine(IEnumerator routine) { Engine.Run(this, routine); }
-        public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time)); }
+        public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time, Cancels(methodName))); }
 
-        IEnumerator InvokeLater(string methodName, float time)
+        // CancelInvoke drops the calls of that name still waiting.
+        readonly Dictionary<string, int> cancels = new Dictionary<string, int>();
+        public void CancelInvoke(string methodName) { cancels[methodName] = Cancels(methodName) + 1; }
+        int Cancels(string methodName) { int n; cancels.TryGetValue(methodName, out n); return n; }
+
+        IEnumerator InvokeLater(string methodName, float time, int cancelsBefore)
         {
             yield return new WaitForSeconds(time);
-            Engine.Call(this, methodName);
+            if (Cancels(methodName) == cancelsBefore) Engine.Call(this, methodName);
         }
 
         public static void print(object message) { Debug.Log(message); }

@@ -31,7 +31,10 @@ public class ScopeLootMapTests : GameTest
         Run("click ZoomToggle", "wait 0.5");
         Assert.False(Shown("src_scope"));
 
-        Run("call PlayerWeapons SelectWeapon 2 false false", "click ZoomToggle", "wait 0.28");
+        Run("call PlayerWeapons SelectWeapon 2 false false", "click ZoomToggle", "wait 0.1", "click ZoomToggle", "wait 0.5");
+        Assert.True(Sniper().weaponMesh.activeSelf);
+        Assert.False(Shown("src_scope"));
+        Run("click ZoomToggle", "wait 0.28");
         Assert.True(Sniper().weaponMesh.activeSelf);
         Run("wait 0.04");
         Assert.False(Sniper().weaponMesh.activeSelf);
