@@ -198,13 +198,14 @@ public class GameManager : Singleton<GameManager> {
 
     void OnWatchVideo()
     {
+        AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
         AdsManager.Instance.OnRewardedVideoCallBack += Instance_OnRewardedVideoCallBack;
 	    AdsManager.Instance.ShowUnityAds_RewardedVideo(RewardType.LootBox, 0);
     }
     
     void Instance_OnRewardedVideoCallBack(RewardVideoResults _result, RewardType _rewardType, int _valueOfReward)
     {
-        if (_rewardType.Equals(RewardType.LootBox))
+        if (_result == RewardVideoResults.Success && _rewardType.Equals(RewardType.LootBox))
         {
             FindObjectOfType<LootBox.LootBoxScreen>().VideoCompleted();
         }

@@ -267,7 +267,8 @@ public class MainMenuScript : MonoBehaviour {
 
     public void WatchVideoCash()
     {
-        // The handler unsubscribes itself, so one video pays once.
+        // One handler at a time, and it unsubscribes itself, so one video pays once.
+        AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
         AdsManager.Instance.OnRewardedVideoCallBack += Instance_OnRewardedVideoCallBack;
         AdsManager.Instance.ShowUnityAds_RewardedVideo(RewardType.Cash, 200);
     }
