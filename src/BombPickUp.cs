@@ -100,25 +100,25 @@ public class BombPickUp : MonoBehaviour
     void FreePooledObjects()
     {
         // Return child decals to the object pool and deactivate them.
-        FadeOutDecals[] arrowCasings = gameObject.GetComponentsInChildren<FadeOutDecals>(true);
+        FadeOutDecals[] decals = gameObject.GetComponentsInChildren<FadeOutDecals>(true);
         // Includes inactive children, so decals already hidden are also returned to the pool.
-        foreach (FadeOutDecals arrows in arrowCasings)
+        foreach (FadeOutDecals decal in decals)
         {
-            arrows.parentObjTransform.parent = AzuObjectPool.instance.transform;
-            arrows.parentObj.SetActive(false);
+            decal.parentObjTransform.parent = AzuObjectPool.instance.transform;
+            decal.parentObj.SetActive(false);
         }
 
         // Un-parent ArrowObjects and lets thems all fall to the ground.
         ArrowObject[] arrowObjects = gameObject.GetComponentsInChildren<ArrowObject>(true);
-        foreach (ArrowObject arrows in arrowObjects)
+        foreach (ArrowObject arrow in arrowObjects)
         {
             // Detached and made physical so stuck arrows survive the Destroy and drop as
             // collidable objects.
-            arrows.transform.parent = null;
-            arrows.myRigidbody.isKinematic = false;
-            arrows.myBoxCol.isTrigger = false;
-            arrows.gameObject.tag = "Usable";
-            arrows.falling = true;
+            arrow.transform.parent = null;
+            arrow.myRigidbody.isKinematic = false;
+            arrow.myBoxCol.isTrigger = false;
+            arrow.gameObject.tag = "Usable";
+            arrow.falling = true;
         }
     }
 }
