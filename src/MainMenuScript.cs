@@ -33,7 +33,7 @@ public class MainMenuScript : MonoBehaviour {
     private Button[] levelButtons;
     public static MainMenuScript instance;
     public static string PlayerType;
-    bool stng = false;
+    bool isSettingOpen = false;
 
     public GameObject Unlock_AllPanel;
     public GameObject languagePopUp;
@@ -119,9 +119,9 @@ public class MainMenuScript : MonoBehaviour {
     public void SettingButton()
     {
         // Toggles the panel; ads are shown only when it opens.
-        stng = !stng;
-        settingPanel.SetActive(stng);
-        if(stng)
+        isSettingOpen = !isSettingOpen;
+        settingPanel.SetActive(isSettingOpen);
+        if(isSettingOpen)
         AdsManager.Instance.OnSettingsScreen();
     }
     public void ChangeNameButton()
