@@ -76,7 +76,7 @@ public class GunSelectionScript : MonoBehaviour {
       
 
         GunImage.sprite = GunSprite[index];
-        GunName.text = GunNames[index].ToString();
+        GunName.text = GunNames[index];
         Zoom.fillAmount = zoomValues[index]; 
         Grip.fillAmount = GripValues[index];
         DamageCustom.fillAmount = DamageValues[index];

@@ -97,7 +97,7 @@ public class MainMenuScript : MonoBehaviour {
     /// </summary>
     void Update ()
     {
-        playerNameText.text = PlayerPrefs.GetString("NickName").ToString();
+        playerNameText.text = PlayerPrefs.GetString("NickName");
         CashEarnedText.text = "$" + PlayerPrefs.GetInt("CashEarned", 0);
         MatchesWon.text = PlayerPrefs.GetInt("MatchesWon", 0).ToString();
     }

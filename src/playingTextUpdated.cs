@@ -32,7 +32,7 @@ public class playingTextUpdated : MonoBehaviour {
     IEnumerator TypeText()
     {
         print("TypeText Called");
-        foreach (char letter in message.ToCharArray())
+        foreach (char letter in message)
         {
             
                 // Each letter waits letterPause first, e.g. 20 letters at 0.05 take one second.
