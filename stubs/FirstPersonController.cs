@@ -66,9 +66,9 @@ public class PlayAudioAtPos
     // A one-shot AudioSource made at the position, playing the clip.
     public static void PlayClipAt(AudioClip clip, Vector3 position, float volume, float spatialBlend, float pitch, float minDistance, float maxDistance)
     {
-        GameObject one = new GameObject("OneShotAudio " + clip.name);
-        one.transform.position = position;
-        AudioSource source = one.AddComponent<AudioSource>();
+        GameObject oneShot = new GameObject("OneShotAudio " + clip.name);
+        oneShot.transform.position = position;
+        AudioSource source = oneShot.AddComponent<AudioSource>();
         source.clip = clip;
         source.volume = volume;
         source.Play();
